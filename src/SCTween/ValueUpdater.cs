@@ -1,0 +1,13 @@
+namespace SCTween
+{
+
+
+
+/// <summary>
+/// Receives progress as a fraction and applies the matching value.
+/// </summary>
+public interface ValueUpdater {
+    void updateValue(float percent);
+}
+
+}
