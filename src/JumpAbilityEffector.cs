@@ -16,9 +16,9 @@ public class JumpAbilityEffector : HealthEffector {
         HasHealth h = collider.GetComponent<HasHealth>();
         if (h) {
             Effect(h);
-            // Operator precedence makes this rSq - (distSq/rSq)*ProximityHealthEffect. It is
+            // The full ProximityHealthEffect at the centre, falling to none at the radius. It is
             // applied on top of the Effect call above.
-            var health = rSq - (h.transform.position - transform.position).sqrMagnitude/rSq * ProximityHealthEffect;
+            var health = (rSq - (h.transform.position - transform.position).sqrMagnitude)/rSq * ProximityHealthEffect;
             h.EffectHealth(Mathf.RoundToInt(health), this);
             explosionParticles.Play();
             Rigidbody r = collider.GetComponent<Rigidbody>();

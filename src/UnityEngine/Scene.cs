@@ -40,9 +40,9 @@ namespace UnityEngine {
 
         private int animatedScore;
         private void Update() {
-            // Eases the shown score toward the real one. The int cast truncates, so the shown
-            // value can stop just short of the real score.
-            animatedScore = (int) Mathf.Lerp(animatedScore, score, Time.deltaTime * scoreAnimationRate);
+            // Eases the shown score toward the real one, rounded up so that it reaches the score
+            // and never passes it.
+            animatedScore = Mathf.CeilToInt(Mathf.Lerp(animatedScore, score, Time.deltaTime * scoreAnimationRate));
             scoreText.text = animatedScore.ToString();
             endScoreText.text = score.ToString();
         }

@@ -1,0 +1,6 @@
+namespace ShatterToolkit
+{
+    public class UvMapper
+    {
+    }
+}
