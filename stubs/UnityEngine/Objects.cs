@@ -34,8 +34,7 @@ namespace UnityEngine {
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			Object copy = Engine.Copy(original, position, rotation);
-			return copy;
+			return Engine.Copy(original, position, rotation);
 		}
 
 		public static void Destroy(Object obj, float t = 0) { Engine.Destroy(obj, t); }
