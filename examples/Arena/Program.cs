@@ -69,7 +69,9 @@ namespace Arena {
         public static string Status() {
             if (!Engine.isRunning) return "quit";
             StringBuilder status = new StringBuilder();
-            status.AppendFormat(CultureInfo.InvariantCulture, "t={0:F2} score={1} end={2} ", Time.time, Level.scene.scoreText.text, Level.scene.endScoreText.text);
+            Scene scene = Level.scene;
+            status.AppendFormat(CultureInfo.InvariantCulture, "t={0:F2} score={1} end={2}{3} ", Time.time, scene.scoreText.enabled ? scene.scoreText.text : "hidden",
+                scene.endScoreText.text, scene.uiAnimation.isPlaying ? " (end screen)" : "");
             Describe(status, Level.player);
             foreach (GameObject enemy in Level.enemies) Describe(status, enemy);
             foreach (RoboAbility ability in Level.abilities) status.Append(ability ? ability.gameObject.tag + "=" + ability.State + " " : "");
