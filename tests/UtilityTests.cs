@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Arena;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,16 +12,6 @@ using Particle = UnityEngine.ParticleSystem.Particle;
 public class UtilityTests {
     public UtilityTests() {
         Engine.Reset();
-    }
-
-    /// <summary>
-    /// An inactive object, so that fields can be set before Awake.
-    /// </summary>
-    private static GameObject Inactive(string name, Vector3 position) {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.position = position;
-        return go;
     }
 
     private static Particle NewParticle(Vector3 position, Vector3 velocity) {
@@ -52,7 +43,7 @@ public class UtilityTests {
 
     [Fact]
     public void ParticleForces_EachFixedStepRunsTheEnabledForcesOnEveryParticle() {
-        GameObject go = Inactive("Particles", Vector3.zero);
+        GameObject go = Level.Root("Particles", Vector3.zero);
         ParticleForceGravity gravity = go.AddComponent<ParticleForceGravity>();
         gravity.accelerationY = -10;
         ParticleForceDrag drag = go.AddComponent<ParticleForceDrag>();
@@ -80,7 +71,7 @@ public class UtilityTests {
 
     [Fact]
     public void ParticleForces_KillDistanceTowardLimitAxisAndColliderSphereWithTheirEvents() {
-        GameObject killGo = Inactive("Kill", Vector3.zero);
+        GameObject killGo = Level.Root("Kill", Vector3.zero);
         ParticleForceKillDistance kill = killGo.AddComponent<ParticleForceKillDistance>();
         kill.destroyDistance = 5;
         kill.destroyLifetime = 0.1f;
@@ -89,7 +80,7 @@ public class UtilityTests {
         killed.Emit(NewParticle(new Vector3(1, 0, 0), Vector3.zero));
 
         GameObject target = new GameObject("Target");
-        GameObject towardGo = Inactive("Toward", Vector3.zero);
+        GameObject towardGo = Level.Root("Toward", Vector3.zero);
         ParticleForceToward toward = towardGo.AddComponent<ParticleForceToward>();
         toward.target = target.transform;
         ParticleForceLimitAxis limit = towardGo.AddComponent<ParticleForceLimitAxis>();
@@ -97,7 +88,7 @@ public class UtilityTests {
         ParticleSystem pulled = WithForces(towardGo, toward, limit);
         pulled.Emit(NewParticle(new Vector3(0, 4, 3), new Vector3(0, 0, 1)));
 
-        GameObject sphereGo = Inactive("Sphere", Vector3.zero);
+        GameObject sphereGo = Level.Root("Sphere", Vector3.zero);
         ParticleColliderSphere sphere = sphereGo.AddComponent<ParticleColliderSphere>();
         sphere.target = new GameObject("Sphere Target").transform;
         sphere.target.position = new Vector3(3, 0, 0);
@@ -127,7 +118,7 @@ public class UtilityTests {
 
     [Fact]
     public void ParticleSystems_PlayStopAndSetTheRateOfEveryChild() {
-        GameObject parent = Inactive("Systems", Vector3.zero);
+        GameObject parent = Level.Root("Systems", Vector3.zero);
         List<ParticleSystem> children = new List<ParticleSystem>();
         for (int i = 0; i < 2; i++) {
             GameObject child = new GameObject("Child");
@@ -158,7 +149,7 @@ public class UtilityTests {
         }
         Assert.True(rates.Count > 10);
 
-        GameObject stepping = Inactive("Stop Motion", Vector3.zero);
+        GameObject stepping = Level.Root("Stop Motion", Vector3.zero);
         ParticleSystem stepped = stepping.AddComponent<ParticleSystem>();
         stepping.AddComponent<ParticleStopMotion>().FPS = 10;
         stepping.AddComponent<ParticleClearOnDisable>();
@@ -177,7 +168,7 @@ public class UtilityTests {
 
     [Fact]
     public void ParticleSystemMultiRenderer_OneQuadAParticleFadingTowardTheEndValues() {
-        GameObject go = Inactive("Renderer", new Vector3(1, 0, 0));
+        GameObject go = Level.Root("Renderer", new Vector3(1, 0, 0));
         MeshFilter filter = go.AddComponent<MeshFilter>();
         ParticleSystemMultiRenderer multi = go.AddComponent<ParticleSystemMultiRenderer>();
         multi.maxParticles = 4;
@@ -208,7 +199,7 @@ public class UtilityTests {
         Color blue = new Color(0, 0, 1);
         texture.SetPixel(0, 0, Color.red);
         texture.SetPixel(8, 0, blue);
-        GameObject palette = Inactive("Palette", Vector3.zero);
+        GameObject palette = Level.Root("Palette", Vector3.zero);
         palette.AddComponent<VoxelColors>().fromTexture = texture;
         palette.SetActive(true);
         GameObject go = new GameObject("Voxels");
@@ -240,7 +231,7 @@ public class UtilityTests {
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.transform.position = new Vector3(0, 0, -10);
-        GameObject lineGo = Inactive("Line", Vector3.zero);
+        GameObject lineGo = Level.Root("Line", Vector3.zero);
         TransformsLineRenderer line = lineGo.AddComponent<TransformsLineRenderer>();
         line.offset = new Vector3(0, 0, 1);
         Vector3[] points = { Vector3.zero, new Vector3(2, 0, 0), new Vector3(2, 2, 0) };
@@ -250,7 +241,7 @@ public class UtilityTests {
             line.AddTransform(go.transform);
         }
         lineGo.SetActive(true);
-        GameObject multiGo = Inactive("Lines", new Vector3(0, 1, 0));
+        GameObject multiGo = Level.Root("Lines", new Vector3(0, 1, 0));
         MeshFilter filter = multiGo.AddComponent<MeshFilter>();
         LineRendererMulti multi = multiGo.AddComponent<LineRendererMulti>();
         multi.lineRenderers.Add(line);
@@ -274,7 +265,7 @@ public class UtilityTests {
 
     [Fact]
     public void ProgressBar_ScaleAndColourFollowTheEasedSmoothedProgress() {
-        GameObject go = Inactive("Bar", Vector3.zero);
+        GameObject go = Level.Root("Bar", Vector3.zero);
         ProgressBar bar = go.AddComponent<ProgressBar>();
         bar.progressPanel = go.AddComponent<Image>();
         bar.easing = EaseSelection.EaseIn;
@@ -309,7 +300,7 @@ public class UtilityTests {
 
     [Fact]
     public void Overlay_ToggleFadesTheImageOverFadeTimeUnlessTheTogglerIsDisabled() {
-        GameObject go = Inactive("Overlay", Vector3.zero);
+        GameObject go = Level.Root("Overlay", Vector3.zero);
         Image image = go.AddComponent<Image>();
         Overlay overlay = go.AddComponent<Overlay>();
         overlay.fadeTime = 0.5f;
@@ -358,9 +349,9 @@ public class UtilityTests {
     }
 
     private static SoundEffects SoundsWithPool(string path, int preCache) {
-        GameObject prefab = Inactive("Source", Vector3.zero);
+        GameObject prefab = Level.Root("Source", Vector3.zero);
         prefab.AddComponent<AudioSource>();
-        GameObject go = Inactive("Sounds", Vector3.zero);
+        GameObject go = Level.Root("Sounds", Vector3.zero);
         SoundEffects sounds = go.AddComponent<SoundEffects>();
         GameObject poolGo = new GameObject("Pool");
         poolGo.transform.SetParent(go.transform);
@@ -412,7 +403,7 @@ public class UtilityTests {
 
     [Fact]
     public void PrefabPool_PreCachesAddsResourcePrefabsAndReleasesAllItsChildren() {
-        GameObject resource = Inactive("Resource Source", Vector3.zero);
+        GameObject resource = Level.Root("Resource Source", Vector3.zero);
         resource.AddComponent<AudioSource>();
         Engine.AddResource("Sounds", resource);
         AudioSourcePool pool = SoundsWithPool("Sounds", 3).audioSourcePool;
@@ -521,13 +512,13 @@ public class UtilityTests {
 
     [Fact]
     public void SmallComponents_RandomScaleParallaxTriggerEventsAndDestroyHooks() {
-        GameObject scaled = Inactive("Scaled", Vector3.zero);
+        GameObject scaled = Level.Root("Scaled", Vector3.zero);
         RandomScale randomScale = scaled.AddComponent<RandomScale>();
         randomScale.minScale = Vector3.one;
         randomScale.maxScale = new Vector3(3, 5, 1);
         scaled.SetActive(true);
         GameObject followed = new GameObject("Followed");
-        GameObject backdrop = Inactive("Backdrop", Vector3.zero);
+        GameObject backdrop = Level.Root("Backdrop", Vector3.zero);
         backdrop.AddComponent<MeshRenderer>().material.mainTextureOffset = new Vector2(0.5f, 0);
         backdrop.AddComponent<ParallaxUv>().relativeTo = followed.transform;
         backdrop.SetActive(true);

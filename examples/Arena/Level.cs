@@ -24,7 +24,10 @@ namespace Arena {
             Engine.Frame();
         }
 
-        private static GameObject Root(string name, Vector3 position) {
+        /// <summary>
+        /// An inactive object, so that its fields can be set before Awake.
+        /// </summary>
+        public static GameObject Root(string name, Vector3 position) {
             GameObject go = new GameObject(name);
             go.SetActive(false);
             go.transform.position = position;

@@ -38,7 +38,7 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy(Object obj, float t = 0) { Engine.Destroy(obj, t); }
-		public static void DontDestroyOnLoad(Object target) { Engine.kept.Add(target is Component ? ((Component)target).gameObject : (GameObject)target); }
+		public static void DontDestroyOnLoad(Object target) { Engine.kept.Add(Engine.GameObjectOf(target)); }
 
 		public static T FindObjectOfType<T>() where T : Object {
 			foreach (GameObject go in Engine.objects.ToArray()) {
@@ -176,9 +176,10 @@ namespace UnityEngine {
 			if (_parent != null) _parent.children.Add(this);
 			position = worldPosition;
 			rotation = worldRotation;
-			Vector3 parentScale = _parent == null ? Vector3.one : _parent.lossyScale;
-			localScale = new Vector3(worldScale.x / parentScale.x, worldScale.y / parentScale.y, worldScale.z / parentScale.z);
+			localScale = Divide(worldScale, _parent == null ? Vector3.one : _parent.lossyScale);
 		}
+
+		private static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(a.x / b.x, a.y / b.y, a.z / b.z); }
 
 		internal Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
 
@@ -204,13 +205,12 @@ namespace UnityEngine {
 
 		public Vector3 InverseTransformPoint(Vector3 point) {
 			Vector3 inParent = _parent == null ? point : _parent.InverseTransformPoint(point);
-			Vector3 unrotated = Quaternion.Inverse(localRotation) * (inParent - localPosition);
-			return new Vector3(unrotated.x / localScale.x, unrotated.y / localScale.y, unrotated.z / localScale.z);
+			return Divide(Quaternion.Inverse(localRotation) * (inParent - localPosition), localScale);
 		}
 
 		public Matrix4x4 worldToLocalMatrix {
 			get {
-				Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1 / localScale.x, 1 / localScale.y, 1 / localScale.z))
+				Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Divide(Vector3.one, localScale))
 					* Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(localRotation), Vector3.one)
 					* Matrix4x4.TRS(-localPosition, Quaternion.identity, Vector3.one);
 				return _parent == null ? local : local * _parent.worldToLocalMatrix;
