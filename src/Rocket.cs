@@ -30,11 +30,17 @@ public class Rocket : HealthEffector {
         // two seek loops moving the same rocket.
         StopAllCoroutines();
         StartCoroutine(SeekRoutine(target));
-        // Unsubscribed again in Explode, so a relaunch adds the handler once more.
+        // Removed first, so a relaunch never adds the handler a second time.
+        onEffect -= OnEffectHealth;
         onEffect += OnEffectHealth;
     }
 
+    private bool exploded;
+
     private void Explode() {
+        // Two targets touched in one step would explode it twice before the deferred destroy.
+        if (exploded) return;
+        exploded = true;
         onEffect -= OnEffectHealth;
         XParticleSystem.Release(trailParticles, true);
         XParticleSystem.Release(explosionParticles, true);
@@ -107,9 +113,6 @@ public class Rocket : HealthEffector {
                 Launch(target.transform);
                 return true;
             }
-
-            // Only the first collider is checked; when it has no RocketTarget the search gives up.
-            break;
         }
 
         return false;

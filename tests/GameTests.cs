@@ -85,6 +85,13 @@ public class GameTests {
         Run("click JumpButton");
         Assert.Equal(AbilityState.READY, jump.State);
         Assert.False(jump.jumpDestination.gameObject.activeSelf);
+        Run("enter JumpButton");
+        Assert.Equal(gfx.PortraitColorHovered, gfx.Portrait.color);
+        // A lock that ends shows the one still set.
+        gfx.ToggleTargeting(true);
+        gfx.ToggleCooldown(true);
+        gfx.ToggleCooldown(false);
+        Assert.Equal(gfx.BorderColorTargeting, gfx.Border.color);
     }
 
     [Fact]
@@ -106,6 +113,7 @@ public class GameTests {
         Assert.Equal(Color.red, gfx.Border.color);
         actionButton.OnPointerEnter(new PointerEventData());
         Assert.Equal(gfx.PortraitColorDisabled, gfx.Portrait.color);
+        actionButton.OnPointerClick(new PointerEventData());
         Assert.Equal(AbilityState.COOLING_DOWN, Ability<KickAbility>().State);
     }
 
@@ -183,6 +191,13 @@ public class GameTests {
             Assert.Null(Object.FindObjectOfType<Rocket>());
             Assert.Equal(canRetarget ? 140 : 160, Health(Enemy(1)).health + Health(Enemy(3)).health);
         }
+        // A collider with no RocketTarget is passed over for the next one.
+        Level.Start();
+        Health(Enemy(2)).health = 20;
+        Object.Destroy(Enemy(1).GetComponent<RocketTarget>());
+        Run("wait 0.02", "key E", "wait 4");
+        Assert.Equal(100, Health(Enemy(1)).health);
+        Assert.Equal(40, Health(Enemy(3)).health);
     }
 
     [Fact]
@@ -220,6 +235,14 @@ public class GameTests {
         Assert.True(slug.trailParticles);
         Run("wait 1");
         Assert.False(slug.explosionParticles);
+    }
+
+    [Fact]
+    public void Slug_TouchingTwoTargetsInOneStepExplodesOnce() {
+        Enemy(2).transform.position = Enemy(1).transform.position;
+        Run("key Space", "wait 0.2");
+        Assert.Equal(60, Health(Enemy(1)).health);
+        Assert.Equal(60, Health(Enemy(2)).health);
     }
 
     [Fact]

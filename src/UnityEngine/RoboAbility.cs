@@ -83,6 +83,10 @@ namespace UnityEngine {
                 _toggleActionButtonCooldown(false);
             }
 
+            if (_toggleActionButtonTargeting != null) {
+                _toggleActionButtonTargeting(false);
+            }
+
             OnReady();
         }
 
@@ -90,8 +94,8 @@ namespace UnityEngine {
 
         public void BeginTargeting() {
             State = AbilityState.TARGETING;
-            // The targeting callback is called with no null check, unlike the cooldown one in
-            // Ready, so an ActionButton must have registered it first.
+            // The targeting callback is called with no null check, unlike the ones in Ready, so an
+            // ActionButton must have registered it first.
             _toggleActionButtonTargeting(true);
             OnBeganTargeting();
         }

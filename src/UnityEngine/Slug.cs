@@ -21,7 +21,12 @@ namespace UnityEngine {
             }
         }
 
+        private bool exploded;
+
         public void Explode() {
+            // Two colliders touched in one step would explode it twice before the deferred destroy.
+            if (exploded) return;
+            exploded = true;
             // No layer mask, so every collider in the radius is checked. A collider with both
             // HasHealth and a Rigidbody is both damaged and pushed.
             Collider[] cols = Physics.OverlapSphere(transform.position, explosionRadius);

@@ -46,6 +46,7 @@ namespace UnityEngine.EventSystems {
         }
 
         public void OnPointerClick(PointerEventData eventData) {
+            if (_noUpdate) return;
             // A click starts a ready ability, and clicking again while targeting cancels back to
             // ready.
             if (RoboAbility.State == AbilityState.READY) {

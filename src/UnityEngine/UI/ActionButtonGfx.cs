@@ -103,6 +103,12 @@ namespace UnityEngine.UI {
             if (targeting) {
                 Border.color = BorderColorTargeting;
                 Portrait.color = PortraitColorTargeting;
+            } else if (_lockedDisabled) {
+                Border.color = BorderColorDisabled;
+                Portrait.color = PortraitColorDisabled;
+            } else if (_lockedCooldown) {
+                Border.color = BorderColorCooldown;
+                Portrait.color = PortraitColorCooldown;
             } else {
                 Border.color = BorderColorDefault;
                 Portrait.color = PortraitColorDefault;
@@ -111,13 +117,19 @@ namespace UnityEngine.UI {
 
         public void ToggleCooldown(bool cooldown) {
             // Unlike the other toggles, this one has no early return: each call sets the colours
-            // again, and turning cooldown off restores the default colours even if targeting or
-            // disabled is still set.
+            // again, and turning cooldown off shows the disabled or targeting colours if that lock is
+            // still set.
             _lockedCooldown = cooldown;
             CooldownWipe.enabled = cooldown;
             if (cooldown) {
                 Border.color = BorderColorCooldown;
                 Portrait.color = PortraitColorCooldown;
+            } else if (_lockedDisabled) {
+                Border.color = BorderColorDisabled;
+                Portrait.color = PortraitColorDisabled;
+            } else if (_lockedTargeting) {
+                Border.color = BorderColorTargeting;
+                Portrait.color = PortraitColorTargeting;
             } else {
                 Border.color = BorderColorDefault;
                 Portrait.color = PortraitColorDefault;
