@@ -11,15 +11,15 @@ public class ParallaxUv : MonoBehaviour
     void Start()
     {
         startOffset = GetComponent<Renderer>().material.mainTextureOffset;
-        startPosition = (Vector2)relativeTo.position;
+        startPosition = relativeTo.position;
     }
 
     // Update is called once per frame
     void Update ()
     {
-        Vector2 currentTransform = new Vector2(relativeTo.position.x, relativeTo.position.y);
+        Vector2 currentPosition = relativeTo.position;
 
-        Vector2 distance = currentTransform - new Vector2(startPosition.x, startPosition.y);
+        Vector2 distance = currentPosition - startPosition;
         // The offset shifts by amount per world unit the target moved since Start; moving 10 right
         // with amount -0.1 shifts u by -1.
         GetComponent<Renderer>().material.mainTextureOffset = distance * amount + startOffset;

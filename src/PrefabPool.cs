@@ -14,7 +14,7 @@ public class PrefabPool<T> : MonoBehaviour where T : Behaviour {
 	/// <summary>
 	/// Picks a random prefab; the list must hold at least one.
 	/// </summary>
-	protected virtual T NewGameObject() { return (T)Instantiate(prefabs[UnityEngine.Random.Range(0, prefabs.Count)]); }
+	protected virtual T NewGameObject() { return Instantiate(prefabs[UnityEngine.Random.Range(0, prefabs.Count)]); }
 
 	protected virtual void Awake() {
 		pool = new Pool<T>(NewGameObject);

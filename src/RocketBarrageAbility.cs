@@ -90,7 +90,7 @@ public class RocketBarrageAbility : RoboAbility
         Vector3 targetCenter = new Vector3(transform.position.x,0f,transform.position.z);
 
 
-        Collider[] hits = Physics.OverlapSphere(targetCenter, Range, (int)TargetLayers);
+        Collider[] hits = Physics.OverlapSphere(targetCenter, Range, TargetLayers);
 
         List<RocketTarget> targets = new List<RocketTarget>();
 
