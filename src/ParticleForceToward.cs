@@ -34,21 +34,21 @@ public class ParticleForceToward : ParticleForces.ParticleForce {
 		// leaves about three quarters of them affected.
 		if(particle.randomSeed < filterByRandom * 0xFFFFFFFF) return;
 		if (movingTarget) UpdateTargetPosition();
-		float dist = (particle.position - targetPosition).SqrMagnitude();
+		float distSqr = (particle.position - targetPosition).SqrMagnitude();
 		// With onlyWithinRadius above zero, particles outside it get no force.
-		bool damping = onlyWithinRadiusSqr > 0 && dist > onlyWithinRadiusSqr;
-		if (damping || particle.lifetime > onlyWithinLifetime) return;
-		if (dist < destroyDistanceSqr) {
+		bool outsideRadius = onlyWithinRadiusSqr > 0 && distSqr > onlyWithinRadiusSqr;
+		if (outsideRadius || particle.lifetime > onlyWithinLifetime) return;
+		if (distSqr < destroyDistanceSqr) {
 			particle.lifetime = Mathf.Min(destroyLifetime, particle.lifetime);
 			if (onParticleDestroy != null) onParticleDestroy(particle);
 		}
-		particle.velocity -= particle.velocity * (this.damping * time);
+		particle.velocity -= particle.velocity * (damping * time);
 		Vector3 delta = particle.position - targetPosition;
 		Vector3 acceleration;
-		// dist is squared, so exponent 0.5 divides delta by its own length: delta length 4 gives
+		// distSqr is the squared distance, so exponent 0.5 divides delta by its length: delta length 4 gives
 		// 16^0.5 = 4, a pull of force * time whatever the range.
-		if (invertDistanceExponent) acceleration = -delta * (1 / Mathf.Pow(dist, distanceExponent)) * force * time;
-		else acceleration = -delta * (Mathf.Pow(dist, distanceExponent)) * force * time;
+		if (invertDistanceExponent) acceleration = -delta * (1 / Mathf.Pow(distSqr, distanceExponent)) * force * time;
+		else acceleration = -delta * (Mathf.Pow(distSqr, distanceExponent)) * force * time;
 		acceleration = Vector3.ClampMagnitude(acceleration, maxVelocityDelta);
 		particle.velocity += acceleration;
 	}
