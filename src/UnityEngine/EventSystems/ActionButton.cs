@@ -42,7 +42,7 @@ namespace UnityEngine.EventSystems {
         }
 
         public void OnPointerExit(PointerEventData eventData) {
-            Gfx.DrawNetural();
+            Gfx.DrawNeutral();
         }
 
         public void OnPointerClick(PointerEventData eventData) {

@@ -75,7 +75,7 @@ namespace UnityEngine.UI {
             _state = ActionButtonGfxState.PRESSED;
         }
 
-        public void DrawNetural() {
+        public void DrawNeutral() {
             if (_locked) return;
             if (_state != ActionButtonGfxState.NEUTRAL) {
                 Portrait.color = PortraitColorDefault;
